@@ -5,24 +5,6 @@
 
 static char line[65536];
 
-static int Find(int index, const char *code)
-{
-    const char *path = getenv("MSI_PRODUCTS");
-    FILE *file = fopen(path ? path : "products.txt", "r");
-    int found = 0;
-    if (!file)
-        return 0;
-    while (!found && fgets(line, sizeof line, file))
-    {
-        line[strcspn(line, "\r\n")] = 0;
-        size_t n = strcspn(line, "\t");
-        if (n > 0)
-            found = code ? strlen(code) == n && !strncmp(line, code, n) : index-- == 0;
-    }
-    fclose(file);
-    return found;
-}
-
 static char *Value(const char *name, const char *wanted, size_t *len)
 {
     char key[256];
@@ -36,19 +18,41 @@ static char *Value(const char *name, const char *wanted, size_t *len)
     return NULL;
 }
 
-unsigned MsiEnumProducts(int index, char *buf)
+static int Find(int index, const char *code, const char *component)
 {
-    if (!Find(index, NULL))
-        return 259;
+    const char *path = getenv("MSI_PRODUCTS");
+    FILE *file = fopen(path ? path : "products.txt", "r");
+    int found = 0;
+    if (!file)
+        return 0;
+    while (!found && fgets(line, sizeof line, file))
+    {
+        line[strcspn(line, "\r\n")] = 0;
+        size_t n = strcspn(line, "\t"), len;
+        if (n > 0)
+            found = code ? strlen(code) == n && !strncmp(line, code, n)
+                : component ? Value("Component", component, &len) != NULL : index-- == 0;
+    }
+    fclose(file);
+    return found;
+}
+
+static unsigned CopyCode(char *buf)
+{
     snprintf(buf, 39, "%.*s", (int)strcspn(line, "\t"), line);
     return 0;
+}
+
+unsigned MsiEnumProducts(int index, char *buf)
+{
+    return Find(index, NULL, NULL) ? CopyCode(buf) : 259;
 }
 
 unsigned MsiGetProductInfo(const char *product, const char *property, char *buf, int *len)
 {
     size_t n;
     char *value;
-    if (!Find(-1, product))
+    if (!Find(-1, product, NULL))
         return 1605;
     if (!(value = Value(property, NULL, &n)))
         return 1608;
@@ -65,9 +69,5 @@ unsigned MsiGetProductInfo(const char *product, const char *property, char *buf,
 
 unsigned MsiGetProductCode(const char *component, char *buf)
 {
-    size_t n;
-    for (int i = 0; Find(i, NULL); i++)
-        if (Value("Component", component, &n))
-            return MsiEnumProducts(i, buf);
-    return 1607;
+    return Find(-1, NULL, component) ? CopyCode(buf) : 1607;
 }
